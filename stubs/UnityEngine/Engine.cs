@@ -83,13 +83,13 @@ namespace UnityEngine {
 			time += Time.deltaTime;
 			List<MonoBehaviour> behaviours = objects.SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour b in behaviours) {
-				if (!b.started && b.gameObject.activeSelf) {
+				if (!b.started && Runs(b)) {
 					b.started = true;
 					Call(b, "Start");
 				}
 			}
 			foreach (MonoBehaviour b in behaviours) {
-				if (b.started && b.gameObject.activeSelf) Call(b, "Update");
+				if (b.started && Runs(b)) Call(b, "Update");
 			}
 			foreach (var due in invokes.Where(i => i.due <= time).ToList()) {
 				invokes.Remove(due);
@@ -105,6 +105,8 @@ namespace UnityEngine {
 			destroyed.Clear();
 			invokes.Clear();
 		}
+
+		static bool Runs(MonoBehaviour b) => b.gameObject.activeSelf && !destroyed.Contains(b.gameObject);
 
 		static void Call(object target, string method) {
 			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
