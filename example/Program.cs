@@ -54,7 +54,7 @@ public static class Program {
 		Type type = typeof(GameController).Assembly.GetType(typeName);
 		MethodInfo method = type?.GetMethod(methodName);
 		if (method == null) return false;
-		object target = method.IsStatic ? null : Engine.objects.Where(go => go.activeSelf).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
+		object target = method.IsStatic ? null : GameObject.FindObjectOfType(type);
 		if (target == null && !method.IsStatic) return false;
 		object[] args = method.GetParameters().Select((p, i) => i == 0 && number != null ? Convert.ChangeType(float.Parse(number), p.ParameterType) : p.DefaultValue).ToArray();
 		method.Invoke(target, args);

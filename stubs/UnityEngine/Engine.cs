@@ -31,6 +31,9 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) => Engine.destroyed.Add((GameObject)obj);
+
+		/// <summary>The first component of the type on a live active object.</summary>
+		public static Object FindObjectOfType(Type type) => Engine.objects.Where(go => go.activeSelf).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
 	}
 
 	public class GameObject : Object {
@@ -127,7 +130,7 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Component {
-		public static Camera main => Engine.objects.Where(go => go.activeSelf).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+		public static Camera main => (Camera)FindObjectOfType(typeof(Camera));
 	}
 
 	/// <summary>A named placeholder for a sound file.</summary>
