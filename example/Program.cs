@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public static class Program {
 
-	const float FrameTime = 1 / 30f;
+	public const float FrameTime = 1 / 30f;
 
 	public static void Main() {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -32,20 +32,36 @@ public static class Program {
 	static void Run(string[] words) {
 		string command = words.Length > 0 ? words[0] : "";
 		if (command == "wait" && words.Length == 2) {
-			for (int i = (int)Math.Round(float.Parse(words[1]) / FrameTime); i > 0; i--) Engine.Frame(FrameTime);
+			Wait(float.Parse(words[1]));
 		} else if (command == "call" && words.Length >= 3) {
 			if (!Call(words[1], words[2], words.Length > 3 ? words[3] : null)) Console.WriteLine("nothing to call: " + string.Join(" ", words.Skip(1)));
 			Engine.Frame(FrameTime);
 		} else if (command == "touch" && words.Length == 5) {
 			float[] n = words.Skip(1).Select(float.Parse).ToArray();
-			Input.touches = new[] { new Touch { position = new Vector2(n[0], n[1]), deltaPosition = new Vector2(n[2], n[3]), deltaTime = FrameTime, phase = TouchPhase.Moved } };
-			Engine.Frame(FrameTime);
-			Input.touches = new Touch[0];
+			Touch(n[0], n[1], n[2], n[3]);
 		} else if (command == "gyro" && words.Length == 4) {
 			Input.gyro.attitude = Quaternion.Euler(float.Parse(words[1]), float.Parse(words[2]), float.Parse(words[3]));
 		} else {
 			Console.WriteLine("unknown command; use: wait SECONDS | call TYPE METHOD [NUMBER] | touch X Y DX DY | gyro X Y Z");
 		}
+	}
+
+	/// <summary>Frames of FrameTime for that many seconds.</summary>
+	public static void Wait(float seconds) {
+		for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Engine.Frame(FrameTime);
+	}
+
+	/// <summary>One frame with a finger at (x, y) that moved by (dx, dy) in deltaTime.</summary>
+	public static void Touch(float x, float y, float dx, float dy, float deltaTime = FrameTime) {
+		Input.touches = new[] { new Touch { position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy), deltaTime = deltaTime, phase = TouchPhase.Moved } };
+		Engine.Frame(FrameTime);
+		Input.touches = new Touch[0];
+	}
+
+	public static string[] ActivePanels() {
+		MenuHandler menu = MenuHandler.instance;
+		GameObject[] panels = { menu.StarterPanel, menu.InGameGUI, menu.ScoreGui, menu.EndGui, menu.GameDescriptionPanel };
+		return panels.Where(p => p.activeSelf).Select(p => p.name).ToArray();
 	}
 
 	/// <summary>What a button's onClick does: the public method on the first live active component of the type,
@@ -64,8 +80,7 @@ public static class Program {
 	static void Show() {
 		MenuHandler menu = MenuHandler.instance;
 		GameController game = GameController.instance;
-		GameObject[] panels = { menu.StarterPanel, menu.InGameGUI, menu.ScoreGui, menu.EndGui, menu.GameDescriptionPanel };
-		Console.WriteLine("  panels: " + string.Join(" ", panels.Where(p => p.activeSelf).Select(p => p.name)));
+		Console.WriteLine("  panels: " + string.Join(" ", ActivePanels()));
 		Console.WriteLine("  score: " + game.ScoreTx.text + (menu.ScoreGui.activeSelf ? " | result: " + menu.ScorePtsTx.text + " " + menu.ScoreDescriptionTx.text : ""));
 		Console.WriteLine($"  health: {game.getNemereHealth()} bar: {Scene.healthBar.sizeDelta.x:F0}x{Scene.healthBar.sizeDelta.y:F0} speed: {AIEntityObject.speed:F1}");
 		Transform camera = Camera.main.transform;

@@ -8,7 +8,7 @@ using Xunit;
 // The scripts and the stand-in share statics, as Unity does without a domain reload: the tests stay in
 // one class, so they run one at a time, and each puts the statics back and loads its own scene.
 public class GameTests {
-	const float Dt = 1 / 30f;
+	const float Dt = Program.FrameTime;
 	const int Enemy = 0, Friend = 2;
 	readonly StringWriter output = new StringWriter();
 	GameController game => GameController.instance;
@@ -28,18 +28,11 @@ public class GameTests {
 		Engine.Frame(Dt);
 	}
 
-	void Frames(float seconds) {
-		for (int i = (int)Math.Round(seconds / Dt); i > 0; i--) Engine.Frame(Dt);
-	}
-
 	string Printed() {
 		string text = output.ToString();
 		output.GetStringBuilder().Clear();
 		return text;
 	}
-
-	string[] ActivePanels() => new[] { menu.StarterPanel, menu.InGameGUI, menu.ScoreGui, menu.EndGui, menu.GameDescriptionPanel }
-		.Where(p => p.activeSelf).Select(p => p.name).ToArray();
 
 	AIEntityObject[] Entities() => Engine.objects.Where(go => go.activeSelf).Select(go => go.GetComponent<AIEntityObject>()).Where(e => e != null).ToArray();
 
@@ -59,15 +52,9 @@ public class GameTests {
 
 	static float Signed(float degrees) => degrees > 180 ? degrees - 360 : degrees;
 
-	void Touch(float x, float dx, float dy, float deltaTime = Dt) {
-		Input.touches = new[] { new Touch { position = new Vector2(x, 300), deltaPosition = new Vector2(dx, dy), deltaTime = deltaTime, phase = TouchPhase.Moved } };
-		Engine.Frame(Dt);
-		Input.touches = new Touch[0];
-	}
-
 	[Fact]
 	public void TheSceneOpensOnTheStartMenu() {
-		Assert.Equal(new[] { "StarterPanel" }, ActivePanels());
+		Assert.Equal(new[] { "StarterPanel" }, Program.ActivePanels());
 	}
 
 	[Fact]
@@ -84,13 +71,13 @@ public class GameTests {
 	public void StartingAGameResetsItBringsNemereBackAndLaughs() {
 		game.addDamageToNemere(30);
 		NemereFallDown.instance.fallDown();
-		Frames(1);
+		Program.Wait(1);
 		Assert.True(Camera.main.transform.position.z > -9.5f);
 		Printed();
 		game.startGame();
 		Assert.Contains("sound: nemereLaugh", Printed());
-		Frames(2);
-		Assert.Equal(new[] { "InGameGUI" }, ActivePanels());
+		Program.Wait(2);
+		Assert.Equal(new[] { "InGameGUI" }, Program.ActivePanels());
 		Assert.Equal(100, game.getNemereHealth());
 		Assert.Equal("0", game.ScoreTx.text);
 		Assert.Equal(2.4f, AIEntityObject.speed, 3);
@@ -105,9 +92,9 @@ public class GameTests {
 		GameObject first = Entities().Single().gameObject;
 		Assert.Contains(first.name, new[] { "Enemy(Clone)", "Friend(Clone)" });
 		Assert.Contains(game.spawnReferences, s => s.transform.position.Equals(first.transform.position));
-		Frames(1.1f);
+		Program.Wait(1.1f);
 		Assert.Equal(2, Entities().Length);
-		Frames(3.9f);
+		Program.Wait(3.9f);
 		Assert.Equal(3, AIEntityObject.speed, 1);
 	}
 
@@ -173,7 +160,7 @@ public class GameTests {
 	[Fact]
 	public void LosingAllHealthEndsTheGameWithAScore() {
 		game.startGame();
-		Frames(2);
+		Program.Wait(2);
 		game.addPoint(350);
 		AIEntityObject[] alive = Entities();
 		Printed();
@@ -185,10 +172,10 @@ public class GameTests {
 		Assert.DoesNotContain("deathEnemy", printed);
 		Assert.Equal("350", menu.ScorePtsTx.text);
 		Assert.Equal("Ezt komolyan gondoltad?", menu.ScoreDescriptionTx.text);
-		Frames(1.4f);
-		Assert.Empty(ActivePanels());
-		Frames(0.2f);
-		Assert.Equal(new[] { "ScoreGui" }, ActivePanels());
+		Program.Wait(1.4f);
+		Assert.Empty(Program.ActivePanels());
+		Program.Wait(0.2f);
+		Assert.Equal(new[] { "ScoreGui" }, Program.ActivePanels());
 		Assert.True(game.AIDestObj.transform.position.y < -1);
 		Assert.True(Camera.main.transform.position.z > -9);
 	}
@@ -197,7 +184,7 @@ public class GameTests {
 	public void TheEndScreenOpensThePromoPage() {
 		menu.GoEndGui();
 		menu.GoWebPage();
-		Assert.Equal(new[] { "EndGui" }, ActivePanels());
+		Assert.Equal(new[] { "EndGui" }, Program.ActivePanels());
 		Assert.Contains("open url: http://www.bookshop.example/book/promo-title?campaign=promo150518", Printed());
 	}
 
@@ -205,21 +192,21 @@ public class GameTests {
 	public void TheGyroscopeTurnsTheCameraUntilSwitchedOff() {
 		GyroController.instance.gyroModeOn();
 		Input.gyro.attitude = Quaternion.Euler(10, 20, 30);
-		Frames(1);
+		Program.Wait(1);
 		Assert.True(Angle(Quaternion.identity, Rotation()) > 10);
 		GyroController.instance.gyroModeOFF();
-		Frames(1);
+		Program.Wait(1);
 		Quaternion before = Rotation();
-		Touch(100, 128, 0);
+		Program.Touch(100, 300, 128, 0);
 		Assert.True(Angle(before, Rotation()) > 5);
 	}
 
 	[Fact]
 	public void DraggingAFingerPitchesAndYawsWithoutRoll() {
-		Touch(100, 128, 0);
+		Program.Touch(100, 300, 128, 0);
 		Vector3 angles = Camera.main.transform.eulerAngles;
 		Assert.Equal(new[] { 0, 10f, 0 }, new[] { Signed(angles.x), angles.y, Signed(angles.z) }.Select(a => (float)Math.Round(a, 1)));
-		Touch(100, 0, 72);
+		Program.Touch(100, 300, 0, 72);
 		angles = Camera.main.transform.eulerAngles;
 		Assert.True(Signed(angles.x) < -5);
 		Assert.Equal(0, Signed(angles.z), 1);
@@ -265,7 +252,7 @@ public class GameTests {
 	public void SpeedStopsAt10() {
 		game.startGame();
 		AIEntityObject.speed = 9.9f;
-		Frames(1);
+		Program.Wait(1);
 		Assert.Equal(10, AIEntityObject.speed);
 	}
 
@@ -280,32 +267,32 @@ public class GameTests {
 		Assert.Equal(0, AIEntityObject.getAIEntityNumber());
 		Assert.DoesNotContain("deathEnemy", Printed());
 		Spawn(Enemy, new Vector3(0, 0, 10));
-		Frames(1);
+		Program.Wait(1);
 		Assert.Single(Entities());
 	}
 
 	[Fact]
 	public void WhilePausedNothingMovesAndTheScoreScreenWaits() {
 		game.startGame();
-		Frames(1);
+		Program.Wait(1);
 		Transform entity = Entities()[0].transform;
 		Vector3 at = entity.position;
 		menu.showGameDescriptionMenu();
 		menu.GoScoreResult(100);
-		Frames(3);
+		Program.Wait(3);
 		Assert.Equal(at, entity.position);
 		Assert.False(menu.ScoreGui.activeSelf);
 		menu.hideGameDescriptionMenu();
 		Assert.False(menu.ScoreGui.activeSelf);
-		Frames(1.6f);
+		Program.Wait(1.6f);
 		Assert.NotEqual(at, entity.position);
 		Assert.True(menu.ScoreGui.activeSelf);
 	}
 
 	[Fact]
 	public void TouchesAtTheRightEdgeOrWithoutTimeDoNotTurnAndPausedMomentumIsDropped() {
-		Touch(1100, 128, 72);
-		Touch(100, 128, 72, 0);
+		Program.Touch(1100, 300, 128, 72);
+		Program.Touch(100, 300, 128, 72, 0);
 		Assert.Equal(Quaternion.identity, Rotation());
 		GyroController.instance.momentum = new Vector3(0, 40, 0);
 		GyroController.doProcess = false;
@@ -319,19 +306,19 @@ public class GameTests {
 	public void TheGyroscopeClosesAQuarterOfTheGapAFrameAndCapturesTheYawAgainAfterAReset() {
 		GyroController.instance.gyroModeOn();
 		Input.gyro.attitude = Quaternion.Euler(10, 20, 30);
-		Frames(2 * Dt);
+		Program.Wait(2 * Dt);
 		Quaternion before = Rotation();
 		Engine.Frame(Dt);
 		Quaternion after = Rotation();
-		Frames(5);
+		Program.Wait(5);
 		Quaternion settled = Rotation();
 		Assert.Equal(0.75 * Angle(before, settled), Angle(after, settled), 0.2);
 		Input.gyro.attitude = Quaternion.Euler(10, 40, 30);
-		Frames(5);
+		Program.Wait(5);
 		Quaternion turned = Rotation();
 		Assert.Equal(20, Angle(settled, turned), 0.2);
 		game.startGame();
-		Frames(5);
+		Program.Wait(5);
 		Assert.True(Angle(turned, Rotation()) > 1);
 	}
 }
