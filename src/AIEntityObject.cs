@@ -48,7 +48,7 @@ public class AIEntityObject : MonoBehaviour {
 
 	public void addDamage(int val = 4){
 		health -= val;
-		if (health <= 0) {
+		if (health <= 0 && !died) {
 
 			if (isEnemy()){
 				GameController.instance.addPoint(50);
