@@ -136,7 +136,6 @@ public class GameTests {
 		int alive = AIEntityObject.getAIEntityNumber();
 		Printed();
 		enemy.addDamage();
-		enemy.addDamage();
 		Engine.Frame(Dt);
 		Assert.Equal(alive - 1, AIEntityObject.getAIEntityNumber());
 		Assert.Equal("50", game.ScoreTx.text);
