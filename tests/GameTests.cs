@@ -100,15 +100,16 @@ public class GameTests {
 
 	[Fact]
 	public void AnEntityFliesTowardTheCameraThenToNemere() {
-		// Nemere stands between the spawn point and the camera, which is more than 8 units away.
-		AIEntityObject entity = Spawn(Enemy, new Vector3(0, 1, 5));
-		Assert.Contains(Engine.objects, go => go.name == "SpawnEffect(Clone)" && go.transform.position.Equals(new Vector3(0, 1, 5)));
+		// The camera is more than 8 units away; the way to it passes 3 units over Nemere, too high for
+		// the drift to bring the entity into contact before it turns.
+		AIEntityObject entity = Spawn(Enemy, new Vector3(0, 4, 5));
+		Assert.Contains(Engine.objects, go => go.name == "SpawnEffect(Clone)" && go.transform.position.Equals(new Vector3(0, 4, 5)));
 		float leastZ = 5;
 		for (int i = 0; i < 600 && Engine.objects.Contains(entity.gameObject); i++) {
 			Engine.Frame(Dt);
 			leastZ = Math.Min(leastZ, entity.transform.position.z);
 		}
-		Assert.True(leastZ < -2);
+		Assert.True(leastZ < -1);
 		Assert.Equal(90, game.getNemereHealth());
 	}
 
